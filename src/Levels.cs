@@ -73,7 +73,7 @@ public class Levels : MonoBehaviour {
     }
 
     public Level GetLevel(GameMode mode, LevelDifficult difficult = LevelDifficult.EASY){
-        if(mode == GameMode.Arcade){
+        if(mode == GameMode.ARCADE){
             return GetRandomLevel(levels_arcade[difficult]);
         }
         else{
