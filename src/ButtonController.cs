@@ -105,6 +105,7 @@ public class ButtonController : InputBase
 
     public void SettingsButton()
     {
+        GameManager.Instance.LayoutTransition(GameManager.Scenes.Settings);
     }
 
     public void MenuButton()
@@ -114,14 +115,19 @@ public class ButtonController : InputBase
 
     public void PauseButton()
     {
+        Time.timeScale = 0;
+        AudioController.Pause(true);
     }
 
     public void ResumeButton()
     {
+        Time.timeScale = 1;
+        AudioController.Pause(false);
     }
 
     public void RestartButton()
     {
+        GameManager.Instance.LayoutTransition(GameManager.Scenes.Playground);
     }
 
     public void PurchaseButton()
