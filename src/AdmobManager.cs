@@ -260,8 +260,8 @@ public class AdmobManager : MonoBehaviour
 
     public void DestroyBanner()
     {
-        // Only the ready flag is reset. The loading flag is left as it is, so a later LoadBanner
-        // reloads only if no load is marked in progress.
+        // Only the ready flag is reset: the loading flag was cleared when the banner arrived, so a
+        // later LoadBanner loads a new one.
         isBannerReady = false;
         AdmobAd.Instance().DestroyBannerAd();
     }
@@ -296,9 +296,8 @@ public class AdmobManager : MonoBehaviour
         if ( debug )
             print( GetType().ToString() + " - OnReceiveAd() Fired." );
 
-        // The loading flag is not cleared on a banner success, so LoadBanner will not request
-        // again until a failure resets it.
         isBannerReady = true;
+        isBannerLoading = false;
 
         if ( showIfBannerReady )
         {
@@ -372,8 +371,9 @@ public class AdmobManager : MonoBehaviour
             print( GetType().ToString() + " - OnFailedToReceiveAdInterstitial() Fired. Error: " + error );
 
         isInterstitialLoading = false;
-        // Unlike the banner path, this retries even when ads are disabled.
-        LoadInterstitial( showIfInterstitialReady );
+        // Retries only while ads are enabled, as the banner path does.
+        if ( !isAdvertsDisabled )
+            LoadInterstitial( showIfInterstitialReady );
     }
 
     private void OnPresentScreenInterstitial()

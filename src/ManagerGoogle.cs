@@ -45,7 +45,7 @@ public class ManagerGoogle : MonoBehaviour {
     #endregion
 
     public void LoadInterstitialAd(){
-        AdmobManager.Instance.LoadBanner(false);
+        AdmobManager.Instance.LoadInterstitial(false);
     }
 
     #region SHOW FULLSCREEN BANNER
