@@ -245,7 +245,6 @@ namespace UnityEngine
 		internal override bool Alive { get { return !destroyed && gameObject.Alive; } }
 		public Transform transform { get { return gameObject.transform; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-		public Component GetComponent( Type type ) { return gameObject.GetComponent( type ); }
 	}
 
 	public class MonoBehaviour : Component
@@ -386,7 +385,6 @@ namespace UnityEngine
 	{
 		static System.Random random = new System.Random();
 		public static int Range( int min, int max ) { return random.Next( min, max ); }
-		public static float Range( float min, float max ) { return min + (float)random.NextDouble() * ( max - min ); }
 	}
 
 	public static class Debug
