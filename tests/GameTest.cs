@@ -94,9 +94,10 @@ public abstract class GameTest : IDisposable
 	protected static List<Character> Solution( int size = 0 )
 	{
 		List<Character> list = Characters();
+		int total = LeftTotal();
 		return Enumerable.Range( 1, ( 1 << list.Count ) - 1 )
 			.Select( mask => list.Where( ( c, i ) => ( mask >> i & 1 ) == 1 ).ToList() )
-			.Where( set => set.Sum( c => c.Weight ) == LeftTotal() && ( size == 0 || set.Count == size ) )
+			.Where( set => set.Sum( c => c.Weight ) == total && ( size == 0 || set.Count == size ) )
 			.OrderBy( set => set.Count ).First();
 	}
 
