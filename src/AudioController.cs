@@ -97,29 +97,28 @@ public static class AudioController
 
 
     /// <summary>
-    /// Unpausing calls Play only on channels that are enabled. Play restarts a stopped source but
-    /// resumes a paused one.
+    /// Unpausing resumes only paused sources, so a stream that has played to its end stays stopped.
+    /// A disabled channel resumes too, muted, so that enabling it later is heard.
     /// </summary>
-    static void PauseSources( List<AudioSource> sources, bool pause, bool enabled )
+    static void PauseSources( List<AudioSource> sources, bool pause )
     {
         foreach ( AudioSource _as in sources )
         {
             if ( pause )
                 _as.Pause();
             else
-                if ( enabled )
-                    _as.Play();
+                _as.UnPause();
         }
     }
 
 	public static void PauseStreams( bool pause )
 	{
-        PauseSources( streams, pause, sounds_enabled );
+        PauseSources( streams, pause );
 	}
 
 	public static void PauseMusics( bool pause )
 	{
-        PauseSources( musics, pause, music_enabled );
+        PauseSources( musics, pause );
 	}
 
 	public static void Pause( bool pause )
@@ -169,7 +168,7 @@ public static class AudioController
 	}
 
 	/// <summary>
-	/// Pausing leaves the source registered, so a global unpause will Play it again.
+	/// Pausing leaves the source registered, so a global unpause resumes it.
 	/// </summary>
 	public static void PauseStream( AudioSource stream )
 	{

@@ -557,10 +557,12 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop, isPlaying;
 		public float volume = 1;
+		bool paused;
 
-		public void Play() { isPlaying = true; Debug.Log( "play " + clip.name + " at volume " + volume ); }
-		public void Pause() { isPlaying = false; Debug.Log( "pause " + clip.name ); }
-		public void Stop() { isPlaying = false; Debug.Log( "stop " + clip.name ); }
+		public void Play() { isPlaying = true; paused = false; Debug.Log( "play " + clip.name + " at volume " + volume ); }
+		public void Pause() { paused |= isPlaying; isPlaying = false; Debug.Log( "pause " + clip.name ); }
+		public void UnPause() { if ( paused ) { isPlaying = true; paused = false; Debug.Log( "unpause " + clip.name + " at volume " + volume ); } }
+		public void Stop() { isPlaying = paused = false; Debug.Log( "stop " + clip.name ); }
 
 		public static void PlayClipAtPoint( AudioClip clip, Vector3 position, float volume )
 		{

@@ -86,7 +86,7 @@ public class AudioTests : GameTest
 	}
 
 	[Fact]
-	public void PauseAndResumeReachTheRegisteredSourcesOfEnabledChannels()
+	public void PauseAndResumeReachThePausedRegisteredSources()
 	{
 		AudioSource music = Source(), stream = Source();
 		AudioController.PlayMusic( music, new AudioClip { name = "song" } );
@@ -97,6 +97,11 @@ public class AudioTests : GameTest
 		AudioController.EnableSounds( false );
 		AudioController.Pause( false );
 		Assert.True( music.isPlaying );
+		Assert.Equal( 0, stream.volume );
+		// The one-shot stream plays to its end; a later pause and resume leave it stopped.
+		stream.isPlaying = false;
+		AudioController.Pause( true );
+		AudioController.Pause( false );
 		Assert.False( stream.isPlaying );
 		AudioController.StopMusic( music );
 		AudioController.Pause( false );
