@@ -75,7 +75,7 @@ public class ManagerGoogle : MonoBehaviour {
     }
     #endregion
 
-    #region HERPER METHODS
+    #region HELPER METHODS
     public void DisableAdmob(){
         AdmobManager.Instance.DisableAllAds();
 

@@ -123,7 +123,7 @@ public partial class PlaygroundController : BaseController
 	
 	GameMode mode = GameMode.MATHEMATICAL;
 	
-	float clous_size = 2;
+	float cloud_size = 2;
 	
 	void Awake()
 	{
@@ -213,9 +213,9 @@ public partial class PlaygroundController : BaseController
 		current_stars = 0;
 		
 		//UI in front
-		ParticleRenderer particle_system = stars_particles.GetComponent<ParticleRenderer>();
-		particle_system.sortingLayerName = "Interface";
-		particle_system.sortingOrder = 1;
+		ParticleRenderer particle_renderer = stars_particles.GetComponent<ParticleRenderer>();
+		particle_renderer.sortingLayerName = "Interface";
+		particle_renderer.sortingOrder = 1;
 		
 		Levels.Instance.Init();
 		GenerateLeftPlate();
@@ -637,10 +637,10 @@ public partial class PlaygroundController : BaseController
 		{
 			Vector3 pos = clouds[i].position;
 			pos.x += cloud_speed[i] * Time.deltaTime;
-			if ( cloud_speed[i] > 0 && pos.x - clous_size > GetScreen.right )
-				pos.x = GetScreen.left - clous_size;
-			if ( cloud_speed[i] < 0 && pos.x + clous_size < GetScreen.left )
-				pos.x = GetScreen.right + clous_size;
+			if ( cloud_speed[i] > 0 && pos.x - cloud_size > GetScreen.right )
+				pos.x = GetScreen.left - cloud_size;
+			if ( cloud_speed[i] < 0 && pos.x + cloud_size < GetScreen.left )
+				pos.x = GetScreen.right + cloud_size;
 			clouds[i].position = pos;
 		}
 	}
