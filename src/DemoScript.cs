@@ -12,7 +12,7 @@ public class DemoScript : MonoBehaviour
     {
         // Draws a 200-pixel-wide box centred horizontally. guiSkin must be assigned or this throws
         // every frame.
-        GUI.TextArea( new Rect( (int)( Screen.width / 2 - 100 ), 50, 200, 30 ), "Click Here", guiSkin.textArea );
+        GUI.TextArea( new Rect( Screen.width / 2 - 100, 50, 200, 30 ), "Click Here", guiSkin.textArea );
     }
 
     #endregion

@@ -45,7 +45,7 @@ public partial class PlaygroundController
 		
 		GameObject star = stars[current_stars++];
 		star.SetActive( true );
-		((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).DOFade( 1, t );
+		star.GetComponent<SpriteRenderer>().DOFade( 1, t );
 		AudioController.PlaySound(well_done_sounds[UnityEngine.Random.Range( 0, well_done_sounds.Length )], Vector3.zero);
 		is_game_ready = false;
 		if ( current_stars == stars.Length )

@@ -270,7 +270,7 @@ public partial class PlaygroundController : BaseController
 		GameObject obj = Instantiate(item_prefab) as GameObject;
 		plate_1.Add(obj);
 		
-		((SpriteRenderer)obj.GetComponent(typeof(SpriteRenderer))).sprite = item.character;
+		obj.GetComponent<SpriteRenderer>().sprite = item.character;
 		obj.transform.localScale = Vector3.zero;
 		AudioController.PlaySound(spawn_sound, Vector3.zero);
 		obj.transform.DOScale( Vector3.one, 1f ).SetEase( Ease.OutBounce ).OnComplete(() => {
@@ -364,7 +364,7 @@ public partial class PlaygroundController : BaseController
 	{
 		for ( int i = 0; i < characters_list.Count; i++ )
 		{
-			Destroy(((MonoBehaviour)characters_list[i]).gameObject);
+			Destroy(characters_list[i].gameObject);
 		}
 		
 		characters_list.Clear();
@@ -501,7 +501,7 @@ public partial class PlaygroundController : BaseController
 		for ( int i = 0; i < stars.Length; i++ )
 		{
 			GameObject star = stars[i];
-			((SpriteRenderer)star.GetComponent(typeof(SpriteRenderer))).DOFade( 0, t ).OnComplete(()=> { star.SetActive(false);});
+			star.GetComponent<SpriteRenderer>().DOFade( 0, t ).OnComplete(()=> { star.SetActive(false);});
 		}
 	}
 	

@@ -233,7 +233,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-		public Component GetComponent( Type type ) { return components.FirstOrDefault( type.IsInstanceOfType ); }
 
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
