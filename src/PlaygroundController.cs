@@ -331,8 +331,7 @@ public partial class PlaygroundController : BaseController
 		
 		// Assumes the character list holds at least max_item_in_list entries and covers every
 		// weight in level.right.
-		int max_items = max_item_in_list;
-		for ( int i = 0; i < max_items; i++ )
+		for ( int i = 0; i < max_item_in_list; i++ )
 		{
 			Weights item;
 			if ( i < current_level.right.Count )
@@ -353,9 +352,9 @@ public partial class PlaygroundController : BaseController
 		if ( mode == GameMode.MATHEMATICAL )
 			characters_list = Shuffle( characters_list );
 		
-		for ( int i = 0; i < max_items; i++ )
+		for ( int i = 0; i < max_item_in_list; i++ )
 		{
-			characters_list[i].transform.localPosition = GetListPositionByIndex( i, max_items );
+			characters_list[i].transform.localPosition = GetListPositionByIndex( i, max_item_in_list );
 		}
 		
 	}
